@@ -24,15 +24,15 @@ public class AIPilot : MonoBehaviour
             if (bonus.GetSpeedBoost() < 0.0f)
             {
                 // A slowdown (negative speed boost) is dodged by steering away from it vertically.
-                if (bonus.transform.position.y > this.transform.position.y) _bikeMover.SetDirection(Vector2.up); else _bikeMover.SetDirection(Vector2.down);
+                if (bonus.transform.position.y > this.transform.position.y) _bikeMover.SetDirection(Vector2.down); else _bikeMover.SetDirection(Vector2.up);
                 // Steering time is half the vertical gap, e.g. a 1.0 gap steers for 0.5 seconds.
                 _buttonTimer = Mathf.Abs(bonus.transform.position.y - this.transform.position.y) / 2;
             }
             // A boost is only chased when it is already within 0.2 vertically.
             if ((bonus.GetSpeedBoost() > 0.0f) && (Mathf.Abs(bonus.transform.position.y - this.transform.position.y) < 0.2f))
             {
-                // This steers away from the boost's side, the reverse of the slowdown branch.
-                if (bonus.transform.position.y < this.transform.position.y) _bikeMover.SetDirection(Vector2.up); else _bikeMover.SetDirection(Vector2.down);
+                // This steers towards the boost's side, the reverse of the slowdown branch.
+                if (bonus.transform.position.y < this.transform.position.y) _bikeMover.SetDirection(Vector2.down); else _bikeMover.SetDirection(Vector2.up);
                 _buttonTimer = 0.5f;
             }
         }

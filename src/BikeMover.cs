@@ -45,8 +45,7 @@ public class BikeMover : MonoBehaviour
         if (_boostTimer > 0)
         {
             _boostTimer -= Time.deltaTime;
-            // Both boosts clear together when the timer expires; the acceleration boost is stored
-            // but never used in movement.
+            // Both boosts clear together when the timer expires.
             if (_boostTimer <= 0) { _accelerationBoost = 0; _speedBoost = 0; }
 
         }
@@ -55,10 +54,10 @@ public class BikeMover : MonoBehaviour
         // The cap includes the speed boost, so a negative boost clamps speed down at once, e.g.
         // max 10 with -2 gives 8.
         if (_speed >= _maxSpeed + _speedBoost) _speed = _maxSpeed + _speedBoost;
-        else _speed += _acceleration * Time.deltaTime;
+        else _speed += (_acceleration + _accelerationBoost) * Time.deltaTime;
 
         pos.x += Time.deltaTime * _speed;
-        pos.y += _turning.y * Time.deltaTime;
+        pos.y += _turning.y * _verticalSpeed * Time.deltaTime;
         // Accelerate and brake add or remove a fixed 1 unit per second of travel on top of speed.
         if (isAccelerationActive) pos.x += Time.deltaTime * 1;
         if (isBreakingActive) pos.x -= Time.deltaTime * 1;

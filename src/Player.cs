@@ -33,7 +33,7 @@ public class Player : MonoBehaviour
         speed = 0;
         timer = 0;
         previousXPposition = _biker.transform.position.x;
-        _scoreLabel.text = _biker.GetScore().ToString();
+        _scoreLabel.text = "$" + _biker.GetScore().ToString();
     }
 
     // Update is called once per frame
@@ -43,7 +43,6 @@ public class Player : MonoBehaviour
         if (ourScore != currentScore)
         {
             currentScore = ourScore;
-            // Start writes the score without the "$" sign; only later changes include it.
             _scoreLabel.text = "$" + currentScore.ToString();
         }
     }

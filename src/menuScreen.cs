@@ -81,8 +81,8 @@ public class menuScreen : MonoBehaviour
 
     private void UpdatePlayerPlace()
     {
-        // Counts riders at or ahead of the player; the player's own rider counts too, so the shown
-        // place is one higher than those ahead plus one.
+        // Counts riders at or ahead of the player; the player's own rider counts too, so the count is
+        // the place.
         int place = 0;
 
         for (int i = 0; i < participants; i++)
@@ -94,7 +94,7 @@ public class menuScreen : MonoBehaviour
         if (place != playerPlace)
         {
             playerPlace = place;
-            _placesLabel.text = string.Format("{0} / {1}", playerPlace + 1, _bikers.Length);
+            _placesLabel.text = string.Format("{0} / {1}", playerPlace, _bikers.Length);
         }   
     }
 
