@@ -62,8 +62,27 @@ public class RaceTests
     public void OpensOnTheMainMenuAndTheRaceButtonShowsTheRace()
     {
         Assert.Equal("views: menu", Game.Screen());
-        Do("click race");
+        Do("click race", "run 10");
         Assert.StartsWith("views: places race", Game.Screen());
+        Assert.True(X(Game.player) > 0); // time runs
+    }
+
+    [Fact]
+    public void GarageButtonShowsTheGarage()
+    {
+        Do("click garage");
+        Assert.Equal("views: garage", Game.Screen());
+    }
+
+    [Fact]
+    public void BikesSpeedUpToTheirTopSpeedAndKeepIt()
+    {
+        Do("click race", "run 50");
+        Assert.InRange(Speed(Game.player), 1, 4);
+        Do("run 100");
+        foreach (var bike in Game.bikes) Assert.Equal(5, Speed(bike), 0.01);
+        Do("run 40");
+        Assert.Equal(5, Speed(Game.player), 0.01);
     }
 
     [Fact]
@@ -79,6 +98,19 @@ public class RaceTests
         Assert.Equal(0, Climb(10), 0.001);
         Do("press S", "run 150");
         Assert.Equal(-2, Y(Game.player));
+        Do("release S", "press W", "run 250");
+        Assert.Equal(2, Y(Game.player));
+    }
+
+    [Fact]
+    public void DSpeedsUpByOneUnitPerSecondAndABrakesAsMuch()
+    {
+        Do("click race", "press D", "run 1");
+        Assert.Equal(1, Gain(50), 0.01);
+        Do("press A", "run 1");
+        Assert.Equal(0, Gain(50), 0.01);
+        Do("release D", "run 1");
+        Assert.Equal(-1, Gain(50), 0.01);
     }
 
     [Fact]
@@ -138,5 +170,62 @@ public class RaceTests
         Assert.Equal("2 / 3", Game.placeLabel.text);
         Do("press D", "run 150");
         Assert.Equal("1 / 3", Game.placeLabel.text);
+    }
+
+    [Fact]
+    public void HudShowsTheDistanceLeftAndTheSpeedEvery16Steps()
+    {
+        Do("click race", "run 14");
+        float x = X(Game.player); // after 15 steps, from 0
+        Do("run 1");
+        Assert.Equal($"{(100 - x) * 24:0.0}m", Game.distance.text);
+        Assert.Equal($"{x * 24:0.0}km/h", Game.speed.text);
+    }
+
+    [Fact]
+    public void FinishStopsThePlayersKeysButNotAComputerRiderAndFreezesTheRace()
+    {
+        Do("click race", "press A"); // braking, the player finishes last
+        GameObject cpu1 = Game.bikes[1];
+        var keys = Game.player.GetComponent<PlayerInput>();
+        RunUntil(() => X(cpu1) > 101);
+        Assert.True(keys.enabled);
+        Assert.True(Speed(cpu1) > 0);
+        RunUntil(() => !keys.enabled);
+        RunUntil(() => Game.finishView.activeInHierarchy);
+        Assert.StartsWith("views: finish places | place 3 / 3 | score $0 | speed", Game.Screen());
+        Assert.Equal("Finished!", Game.distance.text);
+        float x = X(Game.player);
+        Do("run 50");
+        Assert.Equal(x, X(Game.player));
+    }
+
+    [Fact]
+    public void MenuButtonOnTheFinishViewLoadsAFreshRace()
+    {
+        Do("click race");
+        RunUntil(() => Game.finishView.activeInHierarchy);
+        Do("click menu");
+        Assert.Equal("views: menu", Game.Screen());
+        Do("click race", "run 10");
+        Assert.InRange(X(Game.player), 0.01, 1);
+    }
+
+    [Fact]
+    public void ExitButtonEndsTheProgram()
+    {
+        var output = new StringWriter();
+        Console.SetOut(output);
+        Console.SetIn(new StringReader("click exit\nclick race\n"));
+        Game.Main();
+        Assert.EndsWith("views: menu" + Environment.NewLine, output.ToString()); // "click race" is never read
+    }
+
+    [Fact]
+    public void CameraFollowsThePlayersBikeAlongXOnly()
+    {
+        Do("click race", "press S", "run 60");
+        Assert.Equal(X(Game.player), X(Game.camera));
+        Assert.Equal(0.5f, Y(Game.camera));
     }
 }
