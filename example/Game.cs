@@ -100,7 +100,7 @@ public static class Game
         }
         Pickup("boost", 20, 0, 2, 2, 0, 2);
         Pickup("slowdown", 40, 0, -2, 0, 0, 1);
-        Pickup("new speed", 60, 0, 3, 0, 8, 1);
+        Pickup("new speed", 60, 0, 0, 0, 8, 1);
         Pickup("cpu2 boost", 25, -1.1f, 2, 2, 0, 2);
         Pickup("cpu1 slowdown", 30, 1.4f, -2, 0, 0, 1);
         Pickup("cpu1 boost", 50, 1.1f, 2, 2, 0, 2);

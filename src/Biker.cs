@@ -37,9 +37,10 @@ public class Biker : MonoBehaviour
         if (other.TryGetComponent<BonusSpeed>(out BonusSpeed bonus))
         {
             float nSpeed = bonus.GetNnewSpeed();
-            // A zero or negative new speed means the bonus sets no speed directly.
+            // A zero or negative new speed means the bonus sets no speed directly; a new speed keeps
+            // the cap that SetSpeed chose in place of the bonus's boosts.
             if (nSpeed > 0.0f) _bikeMover.SetSpeed(nSpeed, bonus.GetTime());
-            _bikeMover.SetBoost(bonus.GetAccelerationBoost(), bonus.GetSpeedBoost(), bonus.GetTime());
+            else _bikeMover.SetBoost(bonus.GetAccelerationBoost(), bonus.GetSpeedBoost(), bonus.GetTime());
             // The bonus object is hidden after one pickup, so each bonus works once.
             bonus.gameObject.SetActive(false);
         }
