@@ -36,7 +36,7 @@ public class Biker : MonoBehaviour
     {
         if (other.TryGetComponent<BonusSpeed>(out BonusSpeed bonus))
         {
-            float nSpeed = bonus.GetNnewSpeed();
+            float nSpeed = bonus.GetNewSpeed();
             // A zero or negative new speed means the bonus sets no speed directly; a new speed keeps
             // the cap that SetSpeed chose in place of the bonus's boosts.
             if (nSpeed > 0.0f) _bikeMover.SetSpeed(nSpeed, bonus.GetTime());

@@ -27,7 +27,7 @@ public class BonusSpeed : MonoBehaviour
     /// <summary>
     /// Zero means the pickup sets no speed directly.
     /// </summary>
-    public float GetNnewSpeed()
+    public float GetNewSpeed()
     {
         return _newSpeed;
     }
