@@ -23,7 +23,7 @@ public class Player : MonoBehaviour
     private float speed;
     private float timer;
     private float prevTime;
-    private float previousXPposition;
+    private float previousXPosition;
     private int currentScore;
     private int cnt;
 
@@ -32,7 +32,7 @@ public class Player : MonoBehaviour
     {
         speed = 0;
         timer = 0;
-        previousXPposition = _biker.transform.position.x;
+        previousXPosition = _biker.transform.position.x;
         _scoreLabel.text = "$" + _biker.GetScore().ToString();
     }
 
@@ -64,8 +64,8 @@ public class Player : MonoBehaviour
                 _menuScreen.ShowFinish();
             }
             // Speed is the distance covered over 16 steps times 24, not divided by elapsed time.
-            speed = (_biker.transform.position.x - previousXPposition) * 24;
-            previousXPposition = _biker.transform.position.x;
+            speed = (_biker.transform.position.x - previousXPosition) * 24;
+            previousXPosition = _biker.transform.position.x;
             _speedLabel.text = string.Format("{0:0.0}km/h", speed);
             timer -= timerResolution;
             prevTime = Time.deltaTime;
