@@ -22,7 +22,7 @@ public class BikeMover : MonoBehaviour
 
     private float _speed;
     private bool isAccelerationActive;
-    private bool isBreakingActive;
+    private bool isBrakingActive;
     private Vector2 _turning;
     private bool _faceDirection;
 
@@ -60,7 +60,7 @@ public class BikeMover : MonoBehaviour
         pos.y += _turning.y * _verticalSpeed * Time.deltaTime;
         // Accelerate and brake add or remove a fixed 1 unit per second of travel on top of speed.
         if (isAccelerationActive) pos.x += Time.deltaTime * 1;
-        if (isBreakingActive) pos.x -= Time.deltaTime * 1;
+        if (isBrakingActive) pos.x -= Time.deltaTime * 1;
 
         // Clamping after the move keeps the bike inside the edges for any turning speed.
         if (pos.y > _topEdgeY) pos.y = _topEdgeY;
@@ -101,9 +101,9 @@ public class BikeMover : MonoBehaviour
         isAccelerationActive = true;
     }
 
-    public void BeginBreak()
+    public void BeginBrake()
     {
-        isBreakingActive = true;
+        isBrakingActive = true;
     }
 
     public void StopAccelerate()
@@ -111,8 +111,8 @@ public class BikeMover : MonoBehaviour
         isAccelerationActive = false;
     }
 
-    public void StopBreak()
+    public void StopBrake()
     {
-        isBreakingActive = false;
+        isBrakingActive = false;
     }
 }

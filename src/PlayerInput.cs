@@ -69,12 +69,12 @@ public class PlayerInput : MonoBehaviour
         // cancel out.
         if (Input.GetKeyDown(KeyCode.A))
         {
-            _bikeMover.BeginBreak();
+            _bikeMover.BeginBrake();
         }
 
         if (Input.GetKeyUp(KeyCode.A))
         {
-            _bikeMover.StopBreak();
+            _bikeMover.StopBrake();
         }
 
         if (Input.GetKeyDown(KeyCode.D))
